@@ -5,6 +5,82 @@ using System;
 using System.Collections;
 
 /// <summary>
+/// One car and the on-screen controls that drive it.
+/// </summary>
+[Serializable]
+public class PlayerList
+{
+    public GameObject playerObject;
+    public CanvasGroup playerControls;
+}
+
+[Serializable]
+public class Dialogs
+{
+    public GameObject levelComplete;
+    public GameObject gameComplete;
+    public GameObject levelFail;
+    public GameObject gamePause;
+    public GameObject loadingScreen;
+    public GameObject reasonObject;
+    public Text timerText;
+    public Text coinsText;
+    public Text instructionText;
+    public Text levelFailReasonText;
+}
+
+[Serializable]
+public class Sounds
+{
+    public GameObject countDown;
+    public GameObject levelComplete;
+    public GameObject levelFail;
+    public GameObject[] backgroundLoops;
+}
+
+[Serializable]
+public class PrimaryPlayer
+{
+    public int playerIndex;
+    public Transform spawnPoint;
+}
+
+[Serializable]
+public class LevelTimeSettings
+{
+    public int minutes;
+    public int seconds;
+    public bool timePaused;
+}
+
+/// <summary>
+/// hidePreviousObjective hides this objective's marker once it is completed.
+/// </summary>
+[Serializable]
+public class LevelObjective
+{
+    public GameObject finishPoint;
+    public bool hidePreviousObjective;
+    public string objectiveInstruction;
+}
+
+[Serializable]
+public class LevelDetail
+{
+    public GameObject levelObject;
+    public PrimaryPlayer primaryPlayer;
+    public LevelTimeSettings levelTimeSettings;
+    public LevelObjective[] levelObjectives;
+}
+
+[Serializable]
+public class GameDebugging
+{
+    public int objectivesLeft;
+    public int levelTime;
+}
+
+/// <summary>
 /// Drives one delivery level: picks the level from GameManager, shows one objective at a time,
 /// counts down and shows the win or fail dialog with stars. Outside carrier mode it only enables
 /// the first player with a free timer.

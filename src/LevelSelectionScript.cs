@@ -139,6 +139,7 @@ public class LevelSelectionScript : MonoBehaviour {
     {
         Singleton<GameManager>.Instance.currentLevel = currentLevel;
         Singleton<GameManager>.Instance.sessionStatus = true;
+        Singleton<GameManager>.Instance.gameMode = MODE.carrierMode;
         AdsManager.InitializeAdmobInterstitialMethod();
         GameObjectState(loadingBG, true);
         StartCoroutine(LoadGameIenumrator());

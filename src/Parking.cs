@@ -121,6 +121,7 @@ public class Parking : MonoBehaviour
 
           
             isparked = false;
+            wheelBounded = false;
             // Leaving the bay means touching a PickUp object ends the game again.
             Singleton<GameManager>.Instance.canPickUp = false;
 

@@ -53,18 +53,17 @@ public class Timer : MonoBehaviour
     }
     void TimeCounter()
     {
+        gameSate = Singleton<GameManager>.Instance.gamestate;
         if (!isTimerPause)
         {
-            // Because the first branch accepts 0, it takes that tick and moves the timer below
-            // zero, so the second branch cannot run after it.
-            if (levelTimer >= 0 && gameSate == GAMESTATE.GAMEPLAYSTART_STATE && Singleton<GameManager>.Instance.Objective > 0)
+            if (levelTimer > 0 && gameSate == GAMESTATE.GAMEPLAYSTART_STATE && Singleton<GameManager>.Instance.objectives > 0)
             {
                 levelTimer--;
                 minutes = (int)levelTimer / 60;
                 seconds = (int)levelTimer % 60;
                 timerText.text = string.Format("{0:00}:{1:00}", minutes, seconds);
             }
-            else if (levelTimer == 0 && gameSate == GAMESTATE.GAMEPLAYSTART_STATE && Singleton<GameManager>.Instance.Objective > 0)
+            else if (levelTimer == 0 && gameSate == GAMESTATE.GAMEPLAYSTART_STATE && Singleton<GameManager>.Instance.objectives > 0)
             {
                 Singleton<GameManager>.Instance.gameFailReason = "your time is up";
                 Singleton<GameManager>.Instance.gameStatus = "asdas";
