@@ -28,7 +28,11 @@ namespace UnityEngine
         internal static double time;
         internal static int frame, activeScene = -1, nextScene = -1;
         internal static bool loading;
+        static string lastError;
         internal static AsyncOperation loadingAsync;
+
+        /// <summary>How many scenes have been loaded so far.</summary>
+        public static int SceneLoads { get; private set; }
 
         /// <summary>Every live object, active or not, in creation order.</summary>
         public static IEnumerable<GameObject> Objects => objects;
@@ -137,7 +141,13 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Report(e.InnerException, type.Name + "." + message); }
         }
 
-        internal static void Report(Exception e, string where) => Debug.LogError(e.GetType().Name + " in " + where + ": " + e.Message);
+        /// <summary>Logs an exception; the same one again straight after is left out, as a collapsed console shows it.</summary>
+        internal static void Report(Exception e, string where)
+        {
+            string error = e.GetType().Name + " in " + where + ": " + e.Message;
+            if (error != lastError) Debug.LogError(error);
+            lastError = error;
+        }
 
         static void Remove(GameObject go)
         {
@@ -161,6 +171,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parent == null && !go.keep) Remove(go);
             activeScene = index;
+            SceneLoads++;
             int first = objects.Count;
             loading = true;
             scenes[index].Value();

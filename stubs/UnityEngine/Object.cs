@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -77,6 +78,8 @@ namespace UnityEngine
                 if (c is T found) return found;
             return default(T);
         }
+
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
