@@ -183,7 +183,7 @@ public static class Scenes
         game.levelDetail = new[]
         {
             Level(level1, spawn1, 2, 30, Objective(passengerBay, false, "Park in the passenger bay"),
-                Objective(checkPoint, true, "Drive through the checkpoint"), Objective(parkingBay, false, "Park in the bay")),
+                Objective(checkPoint, false, "Drive through the checkpoint"), Objective(parkingBay, true, "Park in the bay")),
             Level(level2, spawn2, 20, 0, Objective(startMarker, false, "Your passengers are boarding"),
                 Objective(level2Bay, false, "Park in the bay"))
         };
