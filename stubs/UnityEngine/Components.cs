@@ -63,7 +63,7 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
-    public enum KeyCode { Escape, Return, Space }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -71,7 +71,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
     public static class Application
     {
