@@ -37,13 +37,13 @@ public static class Commands
                 default: Console.WriteLine(Help); break;
             }
         }
-        catch (Exception e) when (!(e is TargetInvocationException))
-        {
-            Console.WriteLine(e is IndexOutOfRangeException ? Help : e.Message);
-        }
         catch (TargetInvocationException e)
         {
             Console.WriteLine("ERROR: " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine(e is IndexOutOfRangeException ? Help : e.Message);
         }
         if (Engine.SceneLoads != loads)
         {
