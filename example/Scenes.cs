@@ -198,7 +198,7 @@ public static class Scenes
         GameSettingScript settings = panel.AddComponent<GameSettingScript>();
         Wire(settings, "gameSettingUI", new GameSettingUI
         {
-            soundOnOffSprite = Sprites("sound_on", "sound_off"), soundBtn = NewButton("Sound", panel, settings.SoundOnOffMethod),
+            soundOnOffSprite = Sprites("sound_off", "sound_on"), soundBtn = NewButton("Sound", panel, settings.SoundOnOffMethod),
             arrowBtn = NewButton("Arrow", panel, settings.ArrowSelected), tiltBtn = NewButton("Tilt", panel, settings.TiltSelected),
             steeringBtn = NewButton("Steering", panel, settings.SteeringSelected),
             selectedUnselectedSprite = Sprites("circle_unselected", "circle_selected")

@@ -45,6 +45,7 @@ public class FuelBar : MonoBehaviour
     {
         fuelRefilledDialog.SetActive(false);
         fuelImageFill.fillAmount = 1;
+        Singleton<GameManager>.Instance.fuelOutIndication = false;
 
         if (isUserFuelBar)
         {
@@ -70,8 +71,8 @@ public class FuelBar : MonoBehaviour
         {
             if (fuelImageFill.fillAmount > 0)
             {
-                // The GameManager flag makes the half-tank alert and station enabling happen only
-                // once.
+                // The GameManager flag makes the half-tank alert and station enabling happen once
+                // until the next refill.
                 if (fuelImageFill.fillAmount < 0.5f && !Singleton<GameManager>.Instance.fuelOutIndication)
                 {
                     Singleton<GameManager>.Instance.fuelOutIndication = true;
@@ -141,6 +142,7 @@ public class FuelBar : MonoBehaviour
         {
             // Stations are disabled again once full, until the next low-fuel alert.
             fuelStationParkingMethod(false);
+            Singleton<GameManager>.Instance.fuelOutIndication = false;
 
             CancelInvoke("FuelRefilling");
             fuelRefilledDialog.SetActive(true);

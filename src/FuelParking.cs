@@ -98,6 +98,7 @@ public class FuelParking : MonoBehaviour
                 if(!oneTimeOnly)
                 {
                     oneTimeOnly = true;
+                    CancelInvoke("LoadingParking");
                     // Adds 0.02 every 0.08 seconds, so 50 ticks fill the circle in about 4 seconds
                     // after a 1 second delay.
                     InvokeRepeating("LoadingParking", 1f, 0.08f);
@@ -127,6 +128,7 @@ public class FuelParking : MonoBehaviour
 
           
             isparked = false;
+            wheelBounded = false;
             GameController.isTimerPaused = false;
             // Leaving the bay resumes fuel drain and the timer.
             FuelBar.isFuelRunning = true;

@@ -117,6 +117,7 @@ public class GameController : MonoBehaviour
     public bool isCarrier;
     string levelInstuction = string.Empty;
     bool oneTimeInstructionOnly = true;
+    IEnumerator instructionAnim;
     [SerializeField] private GameObject carBody;
     [Separator("Level CompletionStars")]
     [SerializeField]
@@ -224,6 +225,8 @@ public class GameController : MonoBehaviour
     {
         mainPlayer = null;
         minutes = seconds = currentLevel = currentPlayerIndex = finishCount = 0;
+        // Levels are 1-based: a scene played directly, with no level chosen, plays the first.
+        currentLevel = 1;
         timer = string.Empty;
         starsCount = 0;
     }
@@ -421,7 +424,11 @@ public class GameController : MonoBehaviour
         oneTimeInstructionOnly = false;
         levelInstuction = string.Empty;
         levelInstuction = levelDetail[currentLevel - 1].levelObjectives[finishCount].objectiveInstruction;
-        StartCoroutine(ObjectiveInstructionAnim(levelInstuction, dialogs.instructionText));
+        // The previous instruction stops typing, so two never write into the same text.
+        if (instructionAnim != null)
+            StopCoroutine(instructionAnim);
+        instructionAnim = ObjectiveInstructionAnim(levelInstuction, dialogs.instructionText);
+        StartCoroutine(instructionAnim);
         if (dialogs.instructionText.text.Length < 1)
         {
             Debug.LogError("No Instruction Text have been assigned in the inspector !");

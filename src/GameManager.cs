@@ -12,7 +12,7 @@ public class GameManager
     /// </summary>
     public bool sessionStatus;
     public bool initialized;
-    public int currentLevel;
+    public int currentLevel = 1;
     public int currentPlayer;
     public int currentPlayerIndex;
     /// <summary>

@@ -92,6 +92,7 @@ public class Parking : MonoBehaviour
                 if(!oneTimeOnly)
                 {
                     oneTimeOnly = true;
+                    CancelInvoke("LoadingParking");
                     // Adds 0.02 every 0.05 seconds, so 50 ticks fill the circle in about 2.5
                     // seconds after a 1 second delay.
                     InvokeRepeating("LoadingParking", 1f, 0.05f);

@@ -14,6 +14,7 @@ public class FuelTests
     [Fact]
     public void J15_LowFuelOpensTheStationsWhichRefillTheBar()
     {
+        Game.fuelOutIndication = true;
         Level(1);
         Assert.Equal(1, Fuel.fillAmount);
         Assert.False(StationOpen);
@@ -27,6 +28,8 @@ public class FuelTests
         Run("wait 4");
         Assert.StartsWith("you are running out of fuel", Get<Text>("FuelAlertText").text);
 
+        Run("move Car 0 0 60", "wait 2", "move Car 0 0 80", "wait 5");
+        Assert.True(StationOpen);
         Run("move Car 0 0 60", "wait 1");
         string time = Get<Text>("TimerText").text;
         Run("wait 5");
@@ -37,6 +40,10 @@ public class FuelTests
         Assert.False(StationOpen);
         Assert.NotEqual(time, Get<Text>("TimerText").text);
         Assert.True(Fuel.fillAmount < 1);
+
+        Fuel.fillAmount = 0.5005f;
+        Run("wait 3");
+        Assert.True(StationOpen);
     }
 
     [Fact]

@@ -43,6 +43,13 @@ public class LevelTests
         Assert.False(Shown("FuelBar"));
         Assert.False(Shown("Levels"));
         Assert.True(Shown("Car"));
+
+        // Played directly on a desktop with isCarrier set, the scene plays the first level.
+        UnityEngine.SceneManagement.SceneManager.LoadScene("GamePlay");
+        Engine.Frame();
+        Get<GameController>("GameController").isCarrier = true;
+        Run("wait 1");
+        Assert.Equal("2:44", Get<Text>("TimerText").text);
     }
 
     [Fact]

@@ -42,7 +42,6 @@ static class Play
         unlocked = System.Math.Max(level, unlocked);
         PlayerPrefs.SetInt(AppConstants.LEVEL_COUNTER_TO_UNLOCK, unlocked);
         GameSaveData.Instance.unlockLevel = unlocked;
-        Game.fuelOutIndication = false;
         Run("load LevelSelection", "click Level" + level, "wait 3");
     }
 
