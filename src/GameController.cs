@@ -224,7 +224,7 @@ public class GameController : MonoBehaviour
     void InitializeVariables()
     {
         mainPlayer = null;
-        minutes = seconds = currentLevel = currentPlayerIndex = finishCount = 0;
+        minutes = seconds = currentPlayerIndex = finishCount = 0;
         // Levels are 1-based: a scene played directly, with no level chosen, plays the first.
         currentLevel = 1;
         timer = string.Empty;
