@@ -107,8 +107,7 @@ public class FuelBar : MonoBehaviour
         fuelAlertText.text = string.Empty;
 
         // Types the message one character every 0.01 seconds after a 0.5 second pause.
-        char[] myChara = fuelOutText.ToCharArray();
-        foreach (char c in myChara)
+        foreach (char c in fuelOutText.ToCharArray())
         {
             yield return fuelEndWait;
             fuelAlertText.text += c.ToString();
@@ -155,9 +154,9 @@ public class FuelBar : MonoBehaviour
 
     public void fuelStationParkingMethod(bool activeState)
     {
-        foreach (GameObject fuelStationList in fuelStationList)
+        foreach (GameObject fuelStation in fuelStationList)
         {
-            fuelStationList.GetComponent<BoxCollider>().enabled = activeState;
+            fuelStation.GetComponent<BoxCollider>().enabled = activeState;
 
         }
     }
