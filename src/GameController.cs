@@ -591,7 +591,7 @@ public class GameController : MonoBehaviour
     float TimePercentage()
     {
         timePercent = (currentTime / totalTime) * 100;
-        timePercent = (float)Math.Round((double)timePercent, 1);
+        timePercent = (float)Math.Round(timePercent, 1);
         return timePercent;
     }
     /// <summary>

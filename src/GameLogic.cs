@@ -216,13 +216,11 @@ public class GameLogic : MonoBehaviour
 
     void PlayerControls(bool controlsState)
     {
-        bool enable = true;
-
         if(!controlsState)
         {
             CanvasGroupMethod(0, controlsState);
         }
-        else if (controlsState == enable)
+        else if (controlsState)
         {
             CanvasGroupMethod(1, controlsState);
         }
