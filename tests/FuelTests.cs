@@ -12,7 +12,7 @@ public class FuelTests
     static bool StationOpen => Get<BoxCollider>("FuelStation").enabled;
 
     [Fact]
-    public void J15_LowFuelOpensTheStationsWhichRefillTheBar()
+    public void LowFuelOpensTheStationsWhichRefillTheBar()
     {
         Game.fuelOutIndication = true;
         Level(1);

@@ -13,7 +13,7 @@ public class LevelTests
     static string Instruction => Get<Text>("InstructionText").text;
 
     [Fact]
-    public void J6_CarrierLevelStartsOnlyTheChosenLevelAtItsSpawnPoint()
+    public void CarrierLevelStartsOnlyTheChosenLevelAtItsSpawnPoint()
     {
         GameSaveData.Instance.Stars = 7;
         Level(2);
@@ -34,7 +34,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J7_FreeModeHidesTheFuelAndTheLevels()
+    public void FreeModeHidesTheFuelAndTheLevels()
     {
         Game.sessionStatus = false;
         Game.gameMode = MODE.FreeMode;
@@ -53,7 +53,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J8_PassengerBayLocksTheCarBoardsThePassengersAndGivesControlBack()
+    public void PassengerBayLocksTheCarBoardsThePassengersAndGivesControlBack()
     {
         Level(1);
         Run("move Car 20 0 0", "wait 4");
@@ -97,7 +97,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J9_J11_LevelStartCutsceneThenParkingOnlyBayCompleteTheirTasks()
+    public void LevelStartCutsceneThenParkingOnlyBayCompleteTheirTasks()
     {
         Level(2);
         Run("call GameLogic IsAimPlayOnStart");
@@ -120,7 +120,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J10_EachEntryIntoTheCheckpointCompletesATask()
+    public void EachEntryIntoTheCheckpointCompletesATask()
     {
         Level(1);
         ParkPassengers();
@@ -131,7 +131,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J12_EachTaskShowsTheNextObjectiveAndTheLastWins()
+    public void EachTaskShowsTheNextObjectiveAndTheLastWins()
     {
         Level(1);
         Run("wait 1");
@@ -151,7 +151,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J19_SwitchingCarsMovesTheControlsToTheNewCar()
+    public void SwitchingCarsMovesTheControlsToTheNewCar()
     {
         Level(1);
         Run("call GameController SwitchPlayer 1");
@@ -163,7 +163,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J22_DoorSlidesOpenAndClosedAlongItsLocalZ()
+    public void DoorSlidesOpenAndClosedAlongItsLocalZ()
     {
         Level(2);
         Run("call Door DoorOpen", "wait 2.2");
@@ -173,7 +173,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J24_OnlyTheCurrentLevelsSplineIsKept()
+    public void OnlyTheCurrentLevelsSplineIsKept()
     {
         Level(2);
         Assert.False(Exists("Spline1"));
@@ -181,7 +181,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void J25_FuelBayMapIconHidesAndShows()
+    public void FuelBayMapIconHidesAndShows()
     {
         Level(1);
         Run("call FuelStation HideMiniMapItem");

@@ -15,7 +15,7 @@ public class MenuTests
         typeof(Singleton<T>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 
     [Fact]
-    public void J1_FirstLaunchMarksTheRunAndUnlocksLevelOneOnlyOnce()
+    public void FirstLaunchMarksTheRunAndUnlocksLevelOneOnlyOnce()
     {
         PlayerPrefs.Load(null);
         Run("load MainMenu");
@@ -36,7 +36,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_ExactlyOneControlButtonIsSelectedAndTheCarFollows()
+    public void ExactlyOneControlButtonIsSelectedAndTheCarFollows()
     {
         Run("load MainMenu", "click Tilt");
         Assert.Equal(new[] { "circle_unselected", "circle_unselected", "circle_selected" }, new[] { Sprite("Steering"), Sprite("Arrow"), Sprite("Tilt") });
@@ -51,7 +51,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_SoundButtonFlipsItsSpriteAndPausesTheAudio()
+    public void SoundButtonFlipsItsSpriteAndPausesTheAudio()
     {
         Game.soundOff = false;
         Run("load MainMenu", "click Sound");
@@ -63,7 +63,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_LockedLevelsCantBeClickedAndBackOrEscapeReturns()
+    public void LockedLevelsCantBeClickedAndBackOrEscapeReturns()
     {
         GameSaveData.Instance.unlockLevel = 1;
         Run("load LevelSelection", "click Level2");
@@ -88,7 +88,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_ChoosingALevelShowsTheLoadingThenOpensItInCarrierMode()
+    public void ChoosingALevelShowsTheLoadingThenOpensItInCarrierMode()
     {
         Game.gameMode = MODE.FreeMode;
         GameSaveData.Instance.unlockLevel = 1;
@@ -103,7 +103,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J23_OnlyTheFirstEnvironmentSurvivesSceneLoads()
+    public void OnlyTheFirstEnvironmentSurvivesSceneLoads()
     {
         Run("load MainMenu");
         GameObject first = Get("Environment");
@@ -113,7 +113,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J26_UnlockedLevelsAndStarsSurviveARestart()
+    public void UnlockedLevelsAndStarsSurviveARestart()
     {
         string file = System.IO.Path.GetTempFileName();
         try

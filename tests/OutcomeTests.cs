@@ -12,7 +12,7 @@ public class OutcomeTests
     static GameController Controller => Get<GameController>("GameController");
 
     [Fact]
-    public void J13_WinPlaysTheSoundThenShowsTheDialogAddsStarsAndUnlocksTheNextLevel()
+    public void WinPlaysTheSoundThenShowsTheDialogAddsStarsAndUnlocksTheNextLevel()
     {
         GameSaveData.Instance.Stars = 0;
         Level(1);
@@ -64,7 +64,7 @@ public class OutcomeTests
     }
 
     [Fact]
-    public void J14_HittingAPassengerBeforePickupLosesAndUnlocksNothing()
+    public void HittingAPassengerBeforePickupLosesAndUnlocksNothing()
     {
         int stars = GameSaveData.Instance.Stars;
         Level(1);
@@ -105,7 +105,7 @@ public class OutcomeTests
     }
 
     [Fact]
-    public void J16_PauseStopsTheTimerAndAudioAndResumeUndoesIt()
+    public void PauseStopsTheTimerAndAudioAndResumeUndoesIt()
     {
         Level(1);
         string time = Get<Text>("TimerText").text;
@@ -122,7 +122,7 @@ public class OutcomeTests
     }
 
     [Fact]
-    public void J17_NextRetryAndMenuLoadTheirScenes()
+    public void NextRetryAndMenuLoadTheirScenes()
     {
         Level(1);
         FinishLastTask();
@@ -136,7 +136,7 @@ public class OutcomeTests
     }
 
     [Fact]
-    public void J18_ExtraTimeAddsFiveSeconds()
+    public void ExtraTimeAddsFiveSeconds()
     {
         Level(1);
         Run("click Pause");
@@ -146,7 +146,7 @@ public class OutcomeTests
     }
 
     [Fact]
-    public void J20_QuickTimerCountsDownAndFailsTheLevelAtZero()
+    public void QuickTimerCountsDownAndFailsTheLevelAtZero()
     {
         Level(1);
         Run("call QuickTimer SetActive true", "wait 3");
@@ -158,7 +158,7 @@ public class OutcomeTests
     }
 
     [Fact]
-    public void J21_PopupsSlideAndHideForEachShowingAndTheTitlePulses()
+    public void PopupsSlideAndHideForEachShowingAndTheTitlePulses()
     {
         Level(2);
         for (int showing = 0; showing < 2; showing++)
