@@ -15,7 +15,7 @@ public class FuelParking : MonoBehaviour
 
     private GameObject currentPlayer;
     private GameObject WheelFLCollider;
-    private GameObject WheelRR2Collider;
+    private GameObject WheelRRCollider;
        
 
     [Header("bl Mini-Map Item")]
@@ -88,8 +88,8 @@ public class FuelParking : MonoBehaviour
             isparked = true;
 
             // Either wheel may sit in either marker, so the car can park facing either way.
-            if ((parkingFL.bounds.Intersects(WheelFLCollider.GetComponent<Collider>().bounds) && parkingRR.bounds.Intersects(WheelRR2Collider.GetComponent<Collider>().bounds)) ||
-               (parkingFL.bounds.Intersects(WheelRR2Collider.GetComponent<Collider>().bounds) && parkingRR.bounds.Intersects(WheelFLCollider.GetComponent<Collider>().bounds)))
+            if ((parkingFL.bounds.Intersects(WheelFLCollider.GetComponent<Collider>().bounds) && parkingRR.bounds.Intersects(WheelRRCollider.GetComponent<Collider>().bounds)) ||
+               (parkingFL.bounds.Intersects(WheelRRCollider.GetComponent<Collider>().bounds) && parkingRR.bounds.Intersects(WheelFLCollider.GetComponent<Collider>().bounds)))
             {
                 wheelBounded = true;
 
@@ -195,7 +195,7 @@ public class FuelParking : MonoBehaviour
     {
         bool returnValue = false;
 
-        if(parkingFL!=null && parkingRR!=null && WheelRR2Collider!=null && WheelFLCollider!=null)
+        if(parkingFL!=null && parkingRR!=null && WheelRRCollider!=null && WheelFLCollider!=null)
         {
             returnValue = true;
         }
@@ -232,7 +232,7 @@ public class FuelParking : MonoBehaviour
     void GetVehicleWheels()
     {
         WheelFLCollider = GameObject.FindGameObjectWithTag("PlayerWheelFLCollider");
-        WheelRR2Collider = GameObject.FindGameObjectWithTag("PlayerWheelRRCollider");
+        WheelRRCollider = GameObject.FindGameObjectWithTag("PlayerWheelRRCollider");
     }
 
 

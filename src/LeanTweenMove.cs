@@ -7,7 +7,7 @@ using UnityEngine.UI;
 public class LeanTweenMove : MonoBehaviour
 {
 
-    private RectTransform mainButton2;
+    private RectTransform elementRect;
     public float YAxisStartVal;
     public float YAxisEndVal;
     public float XAxisVal;
@@ -15,7 +15,7 @@ public class LeanTweenMove : MonoBehaviour
     // Start is called before the first frame update
     void Awake()
     {
-      mainButton2 = GetComponent<RectTransform>();
+      elementRect = GetComponent<RectTransform>();
         
     }
 
@@ -28,7 +28,7 @@ public class LeanTweenMove : MonoBehaviour
 
     private void OnEnable()
     {
-        LeanTween.alpha(mainButton2, 0, 2f).setFrom(1).setDelay(1).setEase(LeanTweenType.easeOutQuad);
+        LeanTween.alpha(elementRect, 0, 2f).setFrom(1).setDelay(1).setEase(LeanTweenType.easeOutQuad);
         // HideObject resets the position when done, so the next enable starts from the same place.
         LeanTween.moveY(gameObject.GetComponent<RectTransform>(), YAxisEndVal, 2f).setEase(LeanTweenType.easeOutQuad).setDelay(0.6f).setOnComplete(HideObject);
     

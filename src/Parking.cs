@@ -16,7 +16,7 @@ public class Parking : MonoBehaviour
 
     private GameObject currentPlayer;
     private GameObject WheelFLCollider;
-    private GameObject WheelRR2Collider;
+    private GameObject WheelRRCollider;
 
     [Header("GameLogic Script")]
     [SerializeField]
@@ -84,8 +84,8 @@ public class Parking : MonoBehaviour
             isparked = true;
 
             // Either wheel may sit in either marker, so the car can park facing either way.
-            if ((parkingFL.bounds.Intersects(WheelFLCollider.GetComponent<Collider>().bounds) && parkingRR.bounds.Intersects(WheelRR2Collider.GetComponent<Collider>().bounds)) ||
-               (parkingFL.bounds.Intersects(WheelRR2Collider.GetComponent<Collider>().bounds) && parkingRR.bounds.Intersects(WheelFLCollider.GetComponent<Collider>().bounds)))
+            if ((parkingFL.bounds.Intersects(WheelFLCollider.GetComponent<Collider>().bounds) && parkingRR.bounds.Intersects(WheelRRCollider.GetComponent<Collider>().bounds)) ||
+               (parkingFL.bounds.Intersects(WheelRRCollider.GetComponent<Collider>().bounds) && parkingRR.bounds.Intersects(WheelFLCollider.GetComponent<Collider>().bounds)))
             {
                 wheelBounded = true;
 
@@ -189,7 +189,7 @@ public class Parking : MonoBehaviour
     void GetVehicleWheels()
     {
         WheelFLCollider  = GameObject.FindGameObjectWithTag("PlayerWheelFLCollider");
-        WheelRR2Collider = GameObject.FindGameObjectWithTag("PlayerWheelRRCollider");
+        WheelRRCollider = GameObject.FindGameObjectWithTag("PlayerWheelRRCollider");
     }
 
     void VehicleParkedGetPassengers()
